@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace msclr.interop
+{
+	internal class NativeBuffer : context_node_base, IDisposable
+	{
+		private unsafe sbyte* _ptr;
+
+		private unsafe void FreeBuffer()
+		{
+			global::Module1.azm(_ptr);
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			// Both branches give _ptr to azm. disposing only chooses the direct call over
+			// FreeBuffer.
+			if (disposing)
+			{
+				global::Module1.azm(_ptr);
+				return;
+			}
+			FreeBuffer();
+		}
+
+		public void Dispose()
+		{
+			Dispose(disposing: true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
