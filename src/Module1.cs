@@ -1,0 +1,155 @@
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// The native half: its heap and the triangulator behind TriangulatorHandle.
+/// Each function's comment names the native member it stands for.
+/// </summary>
+internal static class Module1
+{
+	// operator new
+	internal static unsafe void* bda(uint size)
+	{
+		return Marshal.AllocHGlobal((int)size).ToPointer();
+	}
+
+	// operator delete; a null block is ignored.
+	internal static unsafe void bcz(void* block)
+	{
+		Marshal.FreeHGlobal((IntPtr)block);
+	}
+
+	// operator delete[] for a char buffer
+	internal static unsafe void azm(sbyte* buffer)
+	{
+		bcz(buffer);
+	}
+
+	// Triangulator::Triangulator()
+	internal static unsafe TriangulatorHandle* agy(TriangulatorHandle* handle)
+	{
+		handle->nom = 0;
+		handle->magVar = 0.0;
+		handle->pos_in = null;
+		handle->bearings = null;
+		handle->pos_out = (double*)bda(3 * sizeof(double));
+		clearFix(handle);
+		return handle;
+	}
+
+	// Triangulator::~Triangulator()
+	internal static unsafe void agz(TriangulatorHandle* handle)
+	{
+		bcz(handle->pos_in);
+		bcz(handle->bearings);
+		bcz(handle->pos_out);
+	}
+
+	// Triangulator::setNOM(int): makes room for n positions and bearings.
+	internal static unsafe void ahc(TriangulatorHandle* handle, int n)
+	{
+		bcz(handle->pos_in);
+		bcz(handle->bearings);
+		handle->nom = n;
+		handle->pos_in = (double*)bda((uint)(3 * n * sizeof(double)));
+		handle->bearings = (double*)bda((uint)(n * sizeof(double)));
+	}
+
+	// Triangulator::setPos_in(double*, double*, double*)
+	internal static unsafe void aha(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
+	{
+		int n = handle->nom;
+		for (int i = 0; i < n; i++)
+		{
+			handle->pos_in[i] = lat_deg[i];
+			handle->pos_in[n + i] = lon_deg[i];
+			handle->pos_in[2 * n + i] = alt[i];
+		}
+	}
+
+	// Triangulator::setBearings(double*)
+	internal static unsafe void ahb(TriangulatorHandle* handle, double* angle_deg)
+	{
+		for (int i = 0; i < handle->nom; i++)
+		{
+			handle->bearings[i] = angle_deg[i];
+		}
+	}
+
+	// Triangulator::setMagVar(double): east positive, true bearing = magnetic bearing + mv.
+	internal static unsafe void ahd(TriangulatorHandle* handle, double mv)
+	{
+		handle->magVar = mv;
+	}
+
+	// Triangulator::getPos_out(double*, double*, double*)
+	internal static unsafe void ahe(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
+	{
+		*lat_deg = handle->pos_out[0];
+		*lon_deg = handle->pos_out[1];
+		*alt = handle->pos_out[2];
+	}
+
+	// Triangulator::getGdop()
+	internal static unsafe double ahj(TriangulatorHandle* handle)
+	{
+		return handle->gdop;
+	}
+
+	// Triangulator::triangulate(): the least-squares crossing of the bearing lines, in a flat plane
+	// about the mean position with x east and y north, both in degrees of latitude. Line i has the
+	// normal (cos t, -sin t); the fix p solves (sum of n n^T) p = sum of n n^T q.
+	internal static unsafe void ahk(TriangulatorHandle* handle)
+	{
+		int n = handle->nom;
+		double* lat = handle->pos_in;
+		double* lon = lat + n;
+		double* alt = lon + n;
+		double lat0 = 0.0;
+		double lon0 = 0.0;
+		double alt0 = 0.0;
+		for (int i = 0; i < n; i++)
+		{
+			lat0 += lat[i] / n;
+			lon0 += lon[i] / n;
+			alt0 += alt[i] / n;
+		}
+		double scale = Math.Cos(lat0 * Math.PI / 180.0);
+		double a11 = 0.0;
+		double a12 = 0.0;
+		double a22 = 0.0;
+		double b1 = 0.0;
+		double b2 = 0.0;
+		for (int i = 0; i < n; i++)
+		{
+			double t = (handle->bearings[i] + handle->magVar) * Math.PI / 180.0;
+			double nx = Math.Cos(t);
+			double ny = -Math.Sin(t);
+			double d = nx * (lon[i] - lon0) * scale + ny * (lat[i] - lat0);
+			a11 += nx * nx;
+			a12 += nx * ny;
+			a22 += ny * ny;
+			b1 += nx * d;
+			b2 += ny * d;
+		}
+		double det = a11 * a22 - a12 * a12;
+		double trace = a11 + a22;
+		// Fewer than two bearings, or all of them parallel: the matrix is singular and there is no fix.
+		if (!(det > 1e-10 * trace * trace))
+		{
+			clearFix(handle);
+			return;
+		}
+		handle->pos_out[0] = lat0 + (a11 * b2 - a12 * b1) / det;
+		handle->pos_out[1] = lon0 + (a22 * b1 - a12 * b2) / det / scale;
+		handle->pos_out[2] = alt0;
+		handle->gdop = Math.Sqrt(trace / det);
+	}
+
+	// Triangulator::clearFix(): no position, infinite GDOP.
+	private static unsafe void clearFix(TriangulatorHandle* handle)
+	{
+		handle->pos_out[0] = handle->pos_out[1] = handle->pos_out[2] = double.NaN;
+		handle->gdop = double.PositiveInfinity;
+	}
+}
