@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using msclr.interop;
 
 internal partial class MclParse : IDisposable
 {
@@ -7,6 +8,47 @@ internal partial class MclParse : IDisposable
 	/// Released through ReleaseParser, and only when Dispose runs with disposing true.
 	/// </summary>
 	public unsafe clParse* parse;
+
+	public unsafe MclParse()
+	{
+		clParse* ptr = (clParse*)global::Module1.bda((uint)sizeof(clParse));
+		parse = (ptr != null) ? global::Module1.aia(ptr) : null;
+	}
+
+	private unsafe void ReleaseParser()
+	{
+		clParse* ptr = parse;
+		if (ptr != null)
+		{
+			global::Module1.aib(ptr);
+			global::Module1.bcz(ptr);
+		}
+	}
+
+	/// <summary>
+	/// Reads text, one value a line: a latitude or longitude when the hemisphere letters are given,
+	/// else plain degrees. Returns how many values it read, or minus the number of the line that it
+	/// could not read.
+	/// </summary>
+	public unsafe int read(string text, char positive, char negative)
+	{
+		using (marshal_context context = new marshal_context())
+		{
+			char* native;
+			context._clean_up_list.AddLast(new HGlobalStringMarshaler(&native, text));
+			return global::Module1.aic(parse, native, positive, negative);
+		}
+	}
+
+	/// <summary>
+	/// The values that the last read found.
+	/// </summary>
+	public unsafe double[] getValues()
+	{
+		double[] values = new double[parse->count];
+		Marshal.Copy((IntPtr)parse->values, values, 0, values.Length);
+		return values;
+	}
 
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{

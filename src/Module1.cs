@@ -2,8 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The native half: its heap and the triangulator behind TriangulatorHandle.
-/// Each function's comment names the native member it stands for.
+/// The native half: its heap, the triangulator behind TriangulatorHandle and the parser behind
+/// clParse. Each function's comment names the native member it stands for.
 /// </summary>
 internal static class Module1
 {
@@ -151,5 +151,120 @@ internal static class Module1
 	{
 		handle->pos_out[0] = handle->pos_out[1] = handle->pos_out[2] = double.NaN;
 		handle->gdop = double.PositiveInfinity;
+	}
+
+	// Parse::Parse()
+	internal static unsafe clParse* aia(clParse* parse)
+	{
+		parse->values = null;
+		parse->count = 0;
+		return parse;
+	}
+
+	// Parse::~Parse()
+	internal static unsafe void aib(clParse* parse)
+	{
+		bcz(parse->values);
+	}
+
+	// Parse::read(const wchar_t*, wchar_t, wchar_t): one value a line, blank lines skipped. With a
+	// hemisphere letter pair a line is H00:00.000, negative for the second letter; without, plain
+	// degrees. Returns the number of values read, or minus the number of a line that cannot be read.
+	internal static unsafe int aic(clParse* parse, char* text, char positive, char negative)
+	{
+		int lines = 1;
+		for (char* c = text; *c != '\0'; c++)
+		{
+			if (*c == '\n')
+			{
+				lines++;
+			}
+		}
+		bcz(parse->values);
+		parse->values = (double*)bda((uint)(lines * sizeof(double)));
+		parse->count = 0;
+		char* p = text;
+		for (int line = 1; line <= lines; line++)
+		{
+			char* end = p;
+			while (*end != '\0' && *end != '\n')
+			{
+				end++;
+			}
+			char* next = (*end == '\n') ? (end + 1) : end;
+			while (p < end && char.IsWhiteSpace(*p))
+			{
+				p++;
+			}
+			while (end > p && char.IsWhiteSpace(end[-1]))
+			{
+				end--;
+			}
+			if (p < end)
+			{
+				if (!aid(p, end, positive, negative, parse->values + parse->count))
+				{
+					return -line;
+				}
+				parse->count++;
+			}
+			p = next;
+		}
+		return parse->count;
+	}
+
+	// Parse::readLine(): the whole of one trimmed line, [p, end), as one value.
+	private static unsafe bool aid(char* p, char* end, char positive, char negative, double* value)
+	{
+		if (positive == '\0')
+		{
+			return aie(&p, end, value) && p == end;
+		}
+		double sign = (*p == negative) ? (-1.0) : 1.0;
+		if (*p != positive && *p != negative)
+		{
+			return false;
+		}
+		p++;
+		double degrees;
+		double minutes;
+		if (!aie(&p, end, &degrees) || p == end || *p != ':')
+		{
+			return false;
+		}
+		p++;
+		if (!aie(&p, end, &minutes) || p != end)
+		{
+			return false;
+		}
+		*value = sign * (degrees + minutes / 60.0);
+		return true;
+	}
+
+	// Parse::readNumber(): digits with an optional decimal point; false when there is no digit.
+	private static unsafe bool aie(char** p, char* end, double* number)
+	{
+		double value = 0.0;
+		double scale = 1.0;
+		bool point = false;
+		bool digits = false;
+		for (; *p < end; (*p)++)
+		{
+			char c = **p;
+			if (c == '.' && !point)
+			{
+				point = true;
+				continue;
+			}
+			if (c < '0' || c > '9')
+			{
+				break;
+			}
+			value = value * 10.0 + (c - '0');
+			scale *= point ? 10.0 : 1.0;
+			digits = true;
+		}
+		*number = value / scale;
+		return digits;
 	}
 }

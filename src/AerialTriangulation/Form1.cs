@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -183,6 +184,90 @@ namespace AerialTriangulation
 			tbLon.Text = "E000:00.000";
 			tbBearing.Text = "000";
 			nupMagvar.Value = value;
+		}
+
+		private void bTriangulate_Click(object sender, System.EventArgs e)
+		{
+			string message = Triangulate();
+			if (message != null)
+			{
+				MessageBox.Show(message, Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+		}
+
+		/// <summary>
+		/// Reads the boxes, triangulates and shows the fix. Returns what is wrong instead when the
+		/// boxes cannot be used or there is no fix; the result boxes then stay empty.
+		/// </summary>
+		internal unsafe string Triangulate()
+		{
+			lblLat.Text = lblLon.Text = lblGDOP.Text = "";
+			MP = new MclParse();
+			MAT = new NativeTriangulator();
+			try
+			{
+				double[] lat = ReadBox(tbLat, "Latitude", 'N', 'S');
+				double[] lon = ReadBox(tbLon, "Longitude", 'E', 'W');
+				double[] bearing = ReadBox(tbBearing, "Bearing", '\0', '\0');
+				int n = lat.Length;
+				if (lon.Length != n || bearing.Length != n)
+				{
+					return string.Format("The Latitude, Longitude and Bearing boxes hold {0}, {1} and {2} values: they must hold the same number.", n, lon.Length, bearing.Length);
+				}
+				if (n < 2)
+				{
+					return "At least two positions and bearings are needed.";
+				}
+				double[] alt = new double[n];
+				fixed (double* pLat = lat, pLon = lon, pAlt = alt, pBearing = bearing)
+				{
+					MAT.setNOM(n);
+					MAT.setPos_in(pLat, pLon, pAlt);
+					MAT.setBearings(pBearing);
+				}
+				MAT.setMagVar((double)nupMagvar.Value);
+				MAT.triangulate();
+				double fixLat;
+				double fixLon;
+				double fixAlt;
+				MAT.getPos_out(&fixLat, &fixLon, &fixAlt);
+				if (double.IsNaN(fixLat))
+				{
+					return "The bearings do not cross: there is no fix.";
+				}
+				lblLat.Text = FormatDegrees(fixLat, 'N', 'S', 2);
+				lblLon.Text = FormatDegrees(fixLon, 'E', 'W', 3);
+				lblGDOP.Text = MAT.getGdop().ToString("0.00", CultureInfo.InvariantCulture);
+				return null;
+			}
+			catch (FormatException ex)
+			{
+				return ex.Message;
+			}
+			finally
+			{
+				MP.Dispose();
+				MAT.Dispose();
+			}
+		}
+
+		private double[] ReadBox(TextBox box, string name, char positive, char negative)
+		{
+			int n = MP.read(box.Text, positive, negative);
+			if (n < 0)
+			{
+				throw new FormatException(string.Format("The {0} box: line {1} cannot be read.", name, -n));
+			}
+			return MP.getValues();
+		}
+
+		/// <summary>
+		/// H00:00.000, rounded to 0.001 minute before degrees and minutes are split.
+		/// </summary>
+		private static string FormatDegrees(double value, char positive, char negative, int digits)
+		{
+			long thousandths = (long)Math.Round(Math.Abs(value) * 60000.0);
+			return string.Format(CultureInfo.InvariantCulture, "{0}{1}:{2:00.000}", (value < 0.0) ? negative : positive, (thousandths / 60000).ToString(new string('0', digits)), thousandths % 60000 / 1000.0);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
