@@ -11,8 +11,8 @@ internal partial class MclParse : IDisposable
 
 	public unsafe MclParse()
 	{
-		clParse* ptr = (clParse*)global::Module1.bda((uint)sizeof(clParse));
-		parse = (ptr != null) ? global::Module1.aia(ptr) : null;
+		clParse* ptr = (clParse*)global::Module1.operator_new((uint)sizeof(clParse));
+		parse = (ptr != null) ? global::Module1.Parse_ctor(ptr) : null;
 	}
 
 	private unsafe void ReleaseParser()
@@ -20,8 +20,8 @@ internal partial class MclParse : IDisposable
 		clParse* ptr = parse;
 		if (ptr != null)
 		{
-			global::Module1.aib(ptr);
-			global::Module1.bcz(ptr);
+			global::Module1.Parse_dtor(ptr);
+			global::Module1.operator_delete(ptr);
 		}
 	}
 
@@ -36,7 +36,7 @@ internal partial class MclParse : IDisposable
 		{
 			char* native;
 			context._clean_up_list.AddLast(new HGlobalStringMarshaler(&native, text));
-			return global::Module1.aic(parse, native, positive, negative);
+			return global::Module1.Parse_read(parse, native, positive, negative);
 		}
 	}
 

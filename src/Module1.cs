@@ -3,60 +3,61 @@ using System.Runtime.InteropServices;
 
 /// <summary>
 /// The native half: its heap, the triangulator behind TriangulatorHandle and the parser behind
-/// clParse. Each function's comment names the native member it stands for.
+/// clParse. Each function is named for the native member that it stands for: Triangulator_setNOM
+/// for Triangulator::setNOM, operator_new for operator new.
 /// </summary>
 internal static class Module1
 {
 	// operator new
-	internal static unsafe void* bda(uint size)
+	internal static unsafe void* operator_new(uint size)
 	{
 		return Marshal.AllocHGlobal((int)size).ToPointer();
 	}
 
 	// operator delete; a null block is ignored.
-	internal static unsafe void bcz(void* block)
+	internal static unsafe void operator_delete(void* block)
 	{
 		Marshal.FreeHGlobal((IntPtr)block);
 	}
 
 	// operator delete[] for a char buffer
-	internal static unsafe void azm(sbyte* buffer)
+	internal static unsafe void operator_delete_array(sbyte* buffer)
 	{
-		bcz(buffer);
+		operator_delete(buffer);
 	}
 
 	// Triangulator::Triangulator()
-	internal static unsafe TriangulatorHandle* agy(TriangulatorHandle* handle)
+	internal static unsafe TriangulatorHandle* Triangulator_ctor(TriangulatorHandle* handle)
 	{
 		handle->nom = 0;
 		handle->magVar = 0.0;
 		handle->pos_in = null;
 		handle->bearings = null;
-		handle->pos_out = (double*)bda(3 * sizeof(double));
-		clearFix(handle);
+		handle->pos_out = (double*)operator_new(3 * sizeof(double));
+		Triangulator_clearFix(handle);
 		return handle;
 	}
 
 	// Triangulator::~Triangulator()
-	internal static unsafe void agz(TriangulatorHandle* handle)
+	internal static unsafe void Triangulator_dtor(TriangulatorHandle* handle)
 	{
-		bcz(handle->pos_in);
-		bcz(handle->bearings);
-		bcz(handle->pos_out);
+		operator_delete(handle->pos_in);
+		operator_delete(handle->bearings);
+		operator_delete(handle->pos_out);
 	}
 
 	// Triangulator::setNOM(int): makes room for n positions and bearings.
-	internal static unsafe void ahc(TriangulatorHandle* handle, int n)
+	internal static unsafe void Triangulator_setNOM(TriangulatorHandle* handle, int n)
 	{
-		bcz(handle->pos_in);
-		bcz(handle->bearings);
+		operator_delete(handle->pos_in);
+		operator_delete(handle->bearings);
 		handle->nom = n;
-		handle->pos_in = (double*)bda((uint)(3 * n * sizeof(double)));
-		handle->bearings = (double*)bda((uint)(n * sizeof(double)));
+		handle->pos_in = (double*)operator_new((uint)(3 * n * sizeof(double)));
+		handle->bearings = (double*)operator_new((uint)(n * sizeof(double)));
 	}
 
 	// Triangulator::setPos_in(double*, double*, double*)
-	internal static unsafe void aha(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
+	internal static unsafe void Triangulator_setPos_in(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
 	{
 		int n = handle->nom;
 		for (int i = 0; i < n; i++)
@@ -68,7 +69,7 @@ internal static class Module1
 	}
 
 	// Triangulator::setBearings(double*)
-	internal static unsafe void ahb(TriangulatorHandle* handle, double* angle_deg)
+	internal static unsafe void Triangulator_setBearings(TriangulatorHandle* handle, double* angle_deg)
 	{
 		for (int i = 0; i < handle->nom; i++)
 		{
@@ -77,13 +78,13 @@ internal static class Module1
 	}
 
 	// Triangulator::setMagVar(double): east positive, true bearing = magnetic bearing + mv.
-	internal static unsafe void ahd(TriangulatorHandle* handle, double mv)
+	internal static unsafe void Triangulator_setMagVar(TriangulatorHandle* handle, double mv)
 	{
 		handle->magVar = mv;
 	}
 
 	// Triangulator::getPos_out(double*, double*, double*)
-	internal static unsafe void ahe(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
+	internal static unsafe void Triangulator_getPos_out(TriangulatorHandle* handle, double* lat_deg, double* lon_deg, double* alt)
 	{
 		*lat_deg = handle->pos_out[0];
 		*lon_deg = handle->pos_out[1];
@@ -91,7 +92,7 @@ internal static class Module1
 	}
 
 	// Triangulator::getGdop()
-	internal static unsafe double ahj(TriangulatorHandle* handle)
+	internal static unsafe double Triangulator_getGdop(TriangulatorHandle* handle)
 	{
 		return handle->gdop;
 	}
@@ -99,7 +100,7 @@ internal static class Module1
 	// Triangulator::triangulate(): the least-squares crossing of the bearing lines, in a flat plane
 	// about the mean position with x east and y north, both in degrees of latitude. Line i has the
 	// normal (cos t, -sin t); the fix p solves (sum of n n^T) p = sum of n n^T q.
-	internal static unsafe void ahk(TriangulatorHandle* handle)
+	internal static unsafe void Triangulator_triangulate(TriangulatorHandle* handle)
 	{
 		int n = handle->nom;
 		double* lat = handle->pos_in;
@@ -137,7 +138,7 @@ internal static class Module1
 		// Fewer than two bearings, or all of them parallel: the matrix is singular and there is no fix.
 		if (!(det > 1e-10 * trace * trace))
 		{
-			clearFix(handle);
+			Triangulator_clearFix(handle);
 			return;
 		}
 		handle->pos_out[0] = lat0 + (a11 * b2 - a12 * b1) / det;
@@ -147,14 +148,14 @@ internal static class Module1
 	}
 
 	// Triangulator::clearFix(): no position, infinite GDOP.
-	private static unsafe void clearFix(TriangulatorHandle* handle)
+	private static unsafe void Triangulator_clearFix(TriangulatorHandle* handle)
 	{
 		handle->pos_out[0] = handle->pos_out[1] = handle->pos_out[2] = double.NaN;
 		handle->gdop = double.PositiveInfinity;
 	}
 
 	// Parse::Parse()
-	internal static unsafe clParse* aia(clParse* parse)
+	internal static unsafe clParse* Parse_ctor(clParse* parse)
 	{
 		parse->values = null;
 		parse->count = 0;
@@ -162,15 +163,15 @@ internal static class Module1
 	}
 
 	// Parse::~Parse()
-	internal static unsafe void aib(clParse* parse)
+	internal static unsafe void Parse_dtor(clParse* parse)
 	{
-		bcz(parse->values);
+		operator_delete(parse->values);
 	}
 
 	// Parse::read(const wchar_t*, wchar_t, wchar_t): one value a line, blank lines skipped. With a
 	// hemisphere letter pair a line is H00:00.000, negative for the second letter; without, plain
 	// degrees. Returns the number of values read, or minus the number of a line that cannot be read.
-	internal static unsafe int aic(clParse* parse, char* text, char positive, char negative)
+	internal static unsafe int Parse_read(clParse* parse, char* text, char positive, char negative)
 	{
 		int lines = 1;
 		for (char* c = text; *c != '\0'; c++)
@@ -180,8 +181,8 @@ internal static class Module1
 				lines++;
 			}
 		}
-		bcz(parse->values);
-		parse->values = (double*)bda((uint)(lines * sizeof(double)));
+		operator_delete(parse->values);
+		parse->values = (double*)operator_new((uint)(lines * sizeof(double)));
 		parse->count = 0;
 		char* p = text;
 		for (int line = 1; line <= lines; line++)
@@ -202,7 +203,7 @@ internal static class Module1
 			}
 			if (p < end)
 			{
-				if (!aid(p, end, positive, negative, parse->values + parse->count))
+				if (!Parse_readLine(p, end, positive, negative, parse->values + parse->count))
 				{
 					return -line;
 				}
@@ -214,11 +215,11 @@ internal static class Module1
 	}
 
 	// Parse::readLine(): the whole of one trimmed line, [p, end), as one value.
-	private static unsafe bool aid(char* p, char* end, char positive, char negative, double* value)
+	private static unsafe bool Parse_readLine(char* p, char* end, char positive, char negative, double* value)
 	{
 		if (positive == '\0')
 		{
-			return aie(&p, end, value) && p == end;
+			return Parse_readNumber(&p, end, value) && p == end;
 		}
 		double sign = (*p == negative) ? (-1.0) : 1.0;
 		if (*p != positive && *p != negative)
@@ -228,12 +229,12 @@ internal static class Module1
 		p++;
 		double degrees;
 		double minutes;
-		if (!aie(&p, end, &degrees) || p == end || *p != ':')
+		if (!Parse_readNumber(&p, end, &degrees) || p == end || *p != ':')
 		{
 			return false;
 		}
 		p++;
-		if (!aie(&p, end, &minutes) || p != end)
+		if (!Parse_readNumber(&p, end, &minutes) || p != end)
 		{
 			return false;
 		}
@@ -242,7 +243,7 @@ internal static class Module1
 	}
 
 	// Parse::readNumber(): digits with an optional decimal point; false when there is no digit.
-	private static unsafe bool aie(char** p, char* end, double* number)
+	private static unsafe bool Parse_readNumber(char** p, char* end, double* number)
 	{
 		double value = 0.0;
 		double scale = 1.0;

@@ -10,16 +10,16 @@ internal class NativeTriangulator : IDisposable
 
 	public unsafe NativeTriangulator()
 	{
-		TriangulatorHandle* ptr = (TriangulatorHandle*)global::Module1.bda(48u);
-		// flag stays false only if agy throws. The finally then passes the raw block to bcz so it
-		// is not left allocated.
+		TriangulatorHandle* ptr = (TriangulatorHandle*)global::Module1.operator_new(48u);
+		// flag stays false only if Triangulator_ctor throws. The finally then passes the raw block to
+		// operator_delete so it is not left allocated.
 		bool flag = false;
 		TriangulatorHandle* handle;
 		try
 		{
 			if (ptr != null)
 			{
-				handle = global::Module1.agy(ptr);
+				handle = global::Module1.Triangulator_ctor(ptr);
 				flag = true;
 			}
 			else
@@ -32,7 +32,7 @@ internal class NativeTriangulator : IDisposable
 		{
 			if (!flag)
 			{
-				global::Module1.bcz((void*)ptr);
+				global::Module1.operator_delete((void*)ptr);
 			}
 		}
 		// Handle is null when the allocation returned null. The methods below still pass it
@@ -43,47 +43,48 @@ internal class NativeTriangulator : IDisposable
 	private unsafe void ReleaseHandle()
 	{
 		TriangulatorHandle* handle = this.Handle;
-		// A null handle skips both agz and bcz, so disposing after a null allocation does nothing.
+		// A null handle skips both Triangulator_dtor and operator_delete, so disposing after a null
+		// allocation does nothing.
 		if (handle != null)
 		{
-			global::Module1.agz(handle);
-			global::Module1.bcz((void*)handle);
+			global::Module1.Triangulator_dtor(handle);
+			global::Module1.operator_delete((void*)handle);
 		}
 	}
 
 	public unsafe void setPos_in(double* lat_deg, double* lon_deg, double* alt)
 	{
-		global::Module1.aha(Handle, lat_deg, lon_deg, alt);
+		global::Module1.Triangulator_setPos_in(Handle, lat_deg, lon_deg, alt);
 	}
 
 	public unsafe void getPos_out(double* lat_deg, double* lon_deg, double* alt)
 	{
-		global::Module1.ahe(Handle, lat_deg, lon_deg, alt);
+		global::Module1.Triangulator_getPos_out(Handle, lat_deg, lon_deg, alt);
 	}
 
 	public unsafe void setBearings(double* angle_deg)
 	{
-		global::Module1.ahb(Handle, angle_deg);
+		global::Module1.Triangulator_setBearings(Handle, angle_deg);
 	}
 
 	public unsafe void setNOM(int n)
 	{
-		global::Module1.ahc(Handle, n);
+		global::Module1.Triangulator_setNOM(Handle, n);
 	}
 
 	public unsafe void setMagVar(double mv)
 	{
-		global::Module1.ahd(Handle, mv);
+		global::Module1.Triangulator_setMagVar(Handle, mv);
 	}
 
 	public unsafe double getGdop()
 	{
-		return global::Module1.ahj(Handle);
+		return global::Module1.Triangulator_getGdop(Handle);
 	}
 
 	public unsafe void triangulate()
 	{
-		global::Module1.ahk(Handle);
+		global::Module1.Triangulator_triangulate(Handle);
 	}
 
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

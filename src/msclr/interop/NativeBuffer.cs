@@ -10,17 +10,17 @@ namespace msclr.interop
 
 		private unsafe void FreeBuffer()
 		{
-			global::Module1.azm(_ptr);
+			global::Module1.operator_delete_array(_ptr);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Both branches give _ptr to azm. disposing only chooses the direct call over
-			// FreeBuffer.
+			// Both branches give _ptr to operator_delete_array. disposing only chooses the direct call
+			// over FreeBuffer.
 			if (disposing)
 			{
-				global::Module1.azm(_ptr);
+				global::Module1.operator_delete_array(_ptr);
 				return;
 			}
 			FreeBuffer();
