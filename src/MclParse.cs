@@ -11,17 +11,16 @@ internal partial class MclParse : IDisposable
 
 	public unsafe MclParse()
 	{
-		clParse* ptr = (clParse*)global::Module1.operator_new((uint)sizeof(clParse));
-		parse = (ptr != null) ? global::Module1.Parse_ctor(ptr) : null;
+		clParse* ptr = (clParse*)Module1.operator_new((uint)sizeof(clParse));
+		parse = (ptr != null) ? Module1.Parse_ctor(ptr) : null;
 	}
 
 	private unsafe void ReleaseParser()
 	{
-		clParse* ptr = parse;
-		if (ptr != null)
+		if (parse != null)
 		{
-			global::Module1.Parse_dtor(ptr);
-			global::Module1.operator_delete(ptr);
+			Module1.Parse_dtor(parse);
+			Module1.operator_delete(parse);
 		}
 	}
 
@@ -36,7 +35,7 @@ internal partial class MclParse : IDisposable
 		{
 			char* native;
 			context._clean_up_list.AddLast(new HGlobalStringMarshaler(&native, text));
-			return global::Module1.Parse_read(parse, native, positive, negative);
+			return Module1.Parse_read(parse, native, positive, negative);
 		}
 	}
 

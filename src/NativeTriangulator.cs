@@ -10,29 +10,29 @@ internal class NativeTriangulator : IDisposable
 
 	public unsafe NativeTriangulator()
 	{
-		TriangulatorHandle* ptr = (TriangulatorHandle*)global::Module1.operator_new(48u);
-		// flag stays false only if Triangulator_ctor throws. The finally then passes the raw block to
-		// operator_delete so it is not left allocated.
-		bool flag = false;
+		TriangulatorHandle* ptr = (TriangulatorHandle*)Module1.operator_new((uint)sizeof(TriangulatorHandle));
+		// completed stays false only if Triangulator_ctor throws. The finally then passes the raw
+		// block to operator_delete so it is not left allocated.
+		bool completed = false;
 		TriangulatorHandle* handle;
 		try
 		{
 			if (ptr != null)
 			{
-				handle = global::Module1.Triangulator_ctor(ptr);
-				flag = true;
+				handle = Module1.Triangulator_ctor(ptr);
+				completed = true;
 			}
 			else
 			{
 				handle = null;
-				flag = true;
+				completed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!completed)
 			{
-				global::Module1.operator_delete((void*)ptr);
+				Module1.operator_delete(ptr);
 			}
 		}
 		// Handle is null when the allocation returned null. The methods below still pass it
@@ -42,49 +42,48 @@ internal class NativeTriangulator : IDisposable
 
 	private unsafe void ReleaseHandle()
 	{
-		TriangulatorHandle* handle = this.Handle;
 		// A null handle skips both Triangulator_dtor and operator_delete, so disposing after a null
 		// allocation does nothing.
-		if (handle != null)
+		if (Handle != null)
 		{
-			global::Module1.Triangulator_dtor(handle);
-			global::Module1.operator_delete((void*)handle);
+			Module1.Triangulator_dtor(Handle);
+			Module1.operator_delete(Handle);
 		}
 	}
 
 	public unsafe void setPos_in(double* lat_deg, double* lon_deg, double* alt)
 	{
-		global::Module1.Triangulator_setPos_in(Handle, lat_deg, lon_deg, alt);
+		Module1.Triangulator_setPos_in(Handle, lat_deg, lon_deg, alt);
 	}
 
 	public unsafe void getPos_out(double* lat_deg, double* lon_deg, double* alt)
 	{
-		global::Module1.Triangulator_getPos_out(Handle, lat_deg, lon_deg, alt);
+		Module1.Triangulator_getPos_out(Handle, lat_deg, lon_deg, alt);
 	}
 
 	public unsafe void setBearings(double* angle_deg)
 	{
-		global::Module1.Triangulator_setBearings(Handle, angle_deg);
+		Module1.Triangulator_setBearings(Handle, angle_deg);
 	}
 
 	public unsafe void setNOM(int n)
 	{
-		global::Module1.Triangulator_setNOM(Handle, n);
+		Module1.Triangulator_setNOM(Handle, n);
 	}
 
 	public unsafe void setMagVar(double mv)
 	{
-		global::Module1.Triangulator_setMagVar(Handle, mv);
+		Module1.Triangulator_setMagVar(Handle, mv);
 	}
 
 	public unsafe double getGdop()
 	{
-		return global::Module1.Triangulator_getGdop(Handle);
+		return Module1.Triangulator_getGdop(Handle);
 	}
 
 	public unsafe void triangulate()
 	{
-		global::Module1.Triangulator_triangulate(Handle);
+		Module1.Triangulator_triangulate(Handle);
 	}
 
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

@@ -65,10 +65,9 @@ namespace AerialTriangulation
 
 		private void DisposeComponents()
 		{
-			Container container = components;
-			if (container != null)
+			if (components != null)
 			{
-				((IDisposable)container).Dispose();
+				components.Dispose();
 			}
 		}
 
@@ -179,11 +178,10 @@ namespace AerialTriangulation
 		{
 			// Puts zero values back in hemisphere-prefixed text. A variation of 0 is inside the
 			// -20 to 20 range.
-			decimal value = (decimal)0.0;
 			tbLat.Text = "N00:00.000";
 			tbLon.Text = "E000:00.000";
 			tbBearing.Text = "000";
-			nupMagvar.Value = value;
+			nupMagvar.Value = 0m;
 		}
 
 		private void bTriangulate_Click(object sender, System.EventArgs e)

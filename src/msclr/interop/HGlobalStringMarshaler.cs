@@ -14,8 +14,8 @@ namespace msclr.interop
 		/// </summary>
 		public unsafe HGlobalStringMarshaler(char** _to_object, string _from_object)
 		{
-			IntPtr intPtr2 = (_ip = Marshal.StringToHGlobalUni(_from_object));
-			*_to_object = (char*)intPtr2.ToPointer();
+			_ip = Marshal.StringToHGlobalUni(_from_object);
+			*_to_object = (char*)_ip.ToPointer();
 		}
 
 		private void FreeString()

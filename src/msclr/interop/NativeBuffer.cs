@@ -10,7 +10,7 @@ namespace msclr.interop
 
 		private unsafe void FreeBuffer()
 		{
-			global::Module1.operator_delete_array(_ptr);
+			Module1.operator_delete_array(_ptr);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -20,7 +20,7 @@ namespace msclr.interop
 			// over FreeBuffer.
 			if (disposing)
 			{
-				global::Module1.operator_delete_array(_ptr);
+				Module1.operator_delete_array(_ptr);
 				return;
 			}
 			FreeBuffer();
