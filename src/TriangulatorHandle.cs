@@ -1,5 +1,6 @@
 /// <summary>
-/// The native triangulator's fields, 48 bytes in a 64-bit process. The arrays are the triangulator's own copies, made by Module1 and freed by Triangulator_dtor.
+/// The native triangulator's fields, 48 bytes in a 64-bit process. The arrays are the
+/// triangulator's own copies, made by Module1 and freed by Triangulator_dtor.
 /// </summary>
 internal struct TriangulatorHandle
 {

@@ -5,7 +5,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Security;
 using System.Threading;
 
-namespace d
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Handlers sit on a stack, so at unload they run last-registered first.
